@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using Nortavex.Common.Payments.CustomerCreditTransferInitiation;
-using Nortavex.Common.Payments.CustomerCreditTransferInitiation.Helpers;
+using Nortavex.Business.Finance.Messages.Utils;
 using Nortavex.Common.Payments.CustomerCreditTransferInitiation.Validation;
 
 namespace Nortavex.Business.Finance.Messages
@@ -98,7 +98,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
 
         private PaymentItemInfo GetPaymentItemInfo(PaymentInstructionLine line) {
             PaymentItemInfo paymentItemInfo = new PaymentItemInfo {
-                DocumentId = IdConversionHelper.DocumentIdToSwiftString(line.DocumentId),
+                DocumentId = IdConversionUtils.PrimeIdToSwiftString(line.DocumentId),
                 DocumentNumber = line.DocumentNumber,
                 DocumentDate = line.DocumentDate,
                 ProcessingDate = line.ProcessingDate,

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Nortavex.Common.Payments;
-using Nortavex.Common.Payments.CustomerCreditTransferInitiation.Helpers;
+using Nortavex.Business.Finance.Messages.Iso20022.Pain002;
+using Nortavex.Business.Finance.Messages.Utils;
 using Nortavex.Utils;
 
 namespace Nortavex.Business.Finance.Messages.Iso20022.V03
@@ -200,7 +201,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V03
             }
 
             long id;
-            if (!IdConversionHelper.SwiftStringToDocumentId(idCandidate, out id))
+            if (!IdConversionUtils.SwiftStringToPrimeId(idCandidate, out id))
             {
                 return false;
             }

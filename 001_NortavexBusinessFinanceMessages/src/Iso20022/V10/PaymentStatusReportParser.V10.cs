@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using Nortavex.Common.Payments;
-using Nortavex.Common.Payments.CustomerCreditTransferInitiation.Helpers;
+using Nortavex.Business.Finance.Messages.Utils;
 using Nortavex.Utils;
 
 namespace Nortavex.Business.Finance.Messages.Iso20022.V10
@@ -177,7 +177,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V10
             }
 
             long id;
-            if (!IdConversionHelper.SwiftStringToDocumentId(idCandidate, out id))
+            if (!IdConversionUtils.SwiftStringToPrimeId(idCandidate, out id))
             {
                 return false;
             }

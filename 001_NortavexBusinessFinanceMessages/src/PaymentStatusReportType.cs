@@ -1,0 +1,10 @@
+namespace Nortavex.Business.Finance.Messages
+{
+    public enum PaymentStatusReportType
+    {
+        Accepted,
+        Warning,
+        Partial,
+        Rejected
+    }
+}
