@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -78,7 +79,7 @@ namespace Nortavex.Common.Payments.CustomerCreditTransferInitiation
             return document.Declaration + Environment.NewLine + document;
         }
 
-        private XElement PaymentInformation(string id, PaymentType paymentType, System.Collections.Generic.List<PaymentItemInfo> items)
+        private XElement PaymentInformation(string id, PaymentType paymentType, List<PaymentItemInfo> items)
         {
             var first = items[0];
             return Element("PmtInf",
@@ -104,7 +105,7 @@ namespace Nortavex.Common.Payments.CustomerCreditTransferInitiation
                 Element("ChrgBr", ChargeBearer(item.PaymentChargingRule)),
                 Element("CdtrAgt", Element("FinInstnId",
                     Element("BIC", string.IsNullOrEmpty(creditor.Bic) ? creditor.BankIdentifierCode : creditor.Bic),
-                    Element("ClrSysMmbId", Element("ClrSysId", string.IsNullOrEmpty(creditor.ClearingNumber) ? null : Element("Cd", "CHBCC")), Element("MmbId", creditor.ClearingNumber)),
+                    string.IsNullOrEmpty(creditor.ClearingNumber) ? null : Element("ClrSysMmbId", Element("ClrSysId", Element("Cd", "CHBCC")), Element("MmbId", creditor.ClearingNumber)),
                     foreign ? Element("Nm", Text(creditor.BankName, true)) : null,
                     foreign ? Address(creditor.BankStreet, creditor.BankBuildingNumber, creditor.BankPostalCode, creditor.BankCity, creditor.BankCountryCode, true) : null)),
                 Party("Cdtr", creditor, foreign),

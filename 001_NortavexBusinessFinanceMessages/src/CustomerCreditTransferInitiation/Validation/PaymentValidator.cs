@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Nortavex.Business.Finance.Messages.Utils;
 
 namespace Nortavex.Common.Payments.CustomerCreditTransferInitiation.Validation
@@ -33,7 +32,7 @@ namespace Nortavex.Common.Payments.CustomerCreditTransferInitiation.Validation
         {
             foreach (var item in paymentInfo.Items)
             {
-                foreach (var iban in new List<string> { item.Debtor.Iban, item.Creditor.Iban })
+                foreach (var iban in new[] { item.Debtor.Iban, item.Creditor.Iban })
                 {
                     var error = string.IsNullOrEmpty(iban) ? "" : m_IbanValidator.Validate(iban);
                     if (error != "")
