@@ -62,6 +62,7 @@ public class CoreTests
         Assert.Equal(2, new UnboundedDateTimeInterval(null, day.AddDays(3)).GetSymmetricDifference(new UnboundedDateTimeInterval(day, null)).Count());
         Assert.Equal(TimeSpan.FromHours(2), new TimeInterval(TimeSpan.FromHours(8), TimeSpan.FromHours(10)).TotalDuration);
         Assert.Equal(new DateTime(2026, 12, 31), day.LastDayOfMonth());
+        Assert.True(MonthHelper.IsMonthInPeriod(6, new DateTime(2024, 3, 15), new DateTime(2025, 3, 10)));
     }
 
     [Fact]
@@ -108,6 +109,9 @@ public class CoreTests
         source.Switch.Level = SourceLevels.Information;
         source.TraceExecutionTime(() => { }, new LogContextInfo("quiet"));
         Assert.Equal(3, recorder.Messages.Count);
+        source.Switch.Level = SourceLevels.All;
+        source.TraceExecutionTime(() => { }, new LogContextInfo("all"));
+        Assert.Contains("<Description>all</Description>", recorder.Messages[3]);
         Assert.Equal("abc...", "abcdefgh".TruncateTo(6, true));
         Assert.Equal("abcdef", "abcdefgh".TruncateTo(6, false));
     }
@@ -133,6 +137,8 @@ public class CoreTests
         Directory.CreateDirectory(target);
         TraceManager.DecompressLogs(target, TraceManager.GetCompressedLogs(from, to));
         Assert.Equal("line one", File.ReadAllText(Path.Combine(target, "24.12.2026_0001.log")));
+        File.SetLastWriteTimeUtc(Path.Combine(TraceManager.TraceDirectory, "24.12.2026_0001.log"), new DateTime(2020, 1, 2, 13, 5, 0, DateTimeKind.Utc));
+        Assert.Contains("13:05:00 2020/01/02", TraceManager.GetExtendedLogsInfo(new DateTime(2020, 1, 1), to));
     }
 
     [Fact]

@@ -221,6 +221,7 @@ public class PaymentUtilityTests
         Assert.True(IsrUtils.IsCorrectESRReferenceNumber(reference));
         Assert.True(IsrUtils.GetPrimeIdFromIsrReferenceNumber(reference, out var id));
         Assert.Equal(4711, id);
+        Assert.True(IsrUtils.GetPrimeIdFromIsrReferenceNumber(IsrUtils.GetIsrCode("123456", "", 1234567890), out var longId) && longId == 1234567890);
         Assert.Equal(-42, IdConversionUtils.SwiftStringToPrimeId(IdConversionUtils.PrimeIdToSwiftString(-42), out var neg) ? neg : 0);
 
         var codeLine = IsrUtils.GetESRCodeLine("01-162-8", 3949.75m, reference, "CHF");
@@ -245,6 +246,7 @@ public class PaymentUtilityTests
     public void TextIsReducedToTheMessageCharacterSets()
     {
         Assert.Equal("Zuerich + Co.", PaymentIso20022Utils.CharacterConversionSwift("Zürich & Co!"));
+        Assert.Equal("Muehle .Nord. Gyula", PaymentIso20022Utils.CharacterConversionSwift("Mühle <Nord> Gýula"));
         Assert.Equal("a&lt;b &amp; ü", PaymentIso20022Utils.CharacterConversionSwitzerland("a<b & ü\u20ac"));
     }
 

@@ -123,8 +123,8 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
             // would then be dropped as invalid instead of becoming '+'.
             opString = opString.Replace("&amp;", "+");
             opString = opString.Replace("*", ".");
-            opString = opString.Replace(";", ".");
             opString = opString.Replace("&lt;", ".");
+            opString = opString.Replace(";", ".");
             opString = opString.Replace("&gt;", ".");
             opString = opString.Replace(">", ".");
             opString = opString.Replace("=", ".");
@@ -174,7 +174,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
             opString = opString.Replace("û", "u");
             opString = opString.Replace("ü", "ue");
 
-            opString = opString.Replace("ý", "Y");
+            opString = opString.Replace("ý", "y");
 
             opString = opString.Replace("ß", "ss");
 

@@ -82,9 +82,9 @@ namespace Nortavex.Business.Finance.Messages.Utils {
             if (ret)
             {
                 IsrReferenceNumber = FormatESRReferenceNumber(IsrReferenceNumber);
-                // The 10 characters just before the trailing check digit are the padded
+                // The 11 characters just before the trailing check digit are the padded
                 // sales-document part written by GetIsrCode.
-                string shortSecretString = IsrReferenceNumber.Substring(IsrReferenceNumber.Length - 11, 10);
+                string shortSecretString = IsrReferenceNumber.Substring(IsrReferenceNumber.Length - 12, 11);
                 return IdConversionUtils.SwiftStringToPrimeId(shortSecretString, out id);
             }
             else

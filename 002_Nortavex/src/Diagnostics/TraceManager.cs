@@ -354,10 +354,9 @@ namespace Nortavex.Diagnostics
 			StringBuilder sb = new StringBuilder();
 			sb.Append(fi.Name);
 			sb.Append('\t');
-			// hh is the 12-hour clock with no AM/PM marker, so 01:00 and 13:00 print the same way.
-			sb.Append(fi.CreationTimeUtc.ToString("hh:mm:ss yyyy/MM/dd"));
+			sb.Append(fi.CreationTimeUtc.ToString("HH:mm:ss yyyy/MM/dd"));
 			sb.Append('\t');
-			sb.Append(fi.LastWriteTimeUtc.ToString("hh:mm:ss yyyy/MM/dd"));
+			sb.Append(fi.LastWriteTimeUtc.ToString("HH:mm:ss yyyy/MM/dd"));
 			sb.Append('\t');
 			sb.Append(fi.Length.ToString());
 			return sb.ToString();

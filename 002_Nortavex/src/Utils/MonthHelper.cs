@@ -32,9 +32,9 @@ namespace Nortavex.Utils
             if (dateFrom.AddYears(1) < dateTo)
                 throw new ArgumentOutOfRangeException("The maximum timespan from 'date from' (" + dateFrom.ToShortDateString() + ") to 'date to' (" + dateTo.ToShortDateString() + ") is one year.");
 
-            // When the end month precedes the start month the period wraps past December; for
-            // November to February, months 11, 12, 1 and 2 match.
-            if (dateFrom.Month <= dateTo.Month)
+            // When the period ends in the next year it wraps past December; for November to
+            // February, months 11, 12, 1 and 2 match.
+            if (dateFrom.Year == dateTo.Year)
             {
                 if (dateFrom.Month <= monthOfYear && monthOfYear <= dateTo.Month)
                 {
@@ -43,8 +43,6 @@ namespace Nortavex.Utils
             }
             else
             {
-                // Because a full year may be given, a same-month start and end over one year only
-                // matches months inside the range order, not all twelve.
                 if ((dateFrom.Month <= monthOfYear) || (monthOfYear <= dateTo.Month))
                 {
                     return true;

@@ -110,9 +110,9 @@ namespace Nortavex.Diagnostics.Extensions
 				throw new ArgumentNullException("action");
 			}
 
-			// When the switch is below Verbose the timing entry could never be written, so the
-			// action runs without a stopwatch or serialisation.
-			if (source.Switch.Level < SourceLevels.Verbose)
+			// When the switch lets no Verbose event through the timing entry could never be
+			// written, so the action runs without a stopwatch or serialisation.
+			if (!source.Switch.ShouldTrace(TraceEventType.Verbose))
 			{
 				action();
 				return;
