@@ -63,6 +63,7 @@ public class CoreTests
         Assert.Equal(TimeSpan.FromHours(2), new TimeInterval(TimeSpan.FromHours(8), TimeSpan.FromHours(10)).TotalDuration);
         Assert.Equal(new DateTime(2026, 12, 31), day.LastDayOfMonth());
         Assert.True(MonthHelper.IsMonthInPeriod(6, new DateTime(2024, 3, 15), new DateTime(2025, 3, 10)));
+        Assert.Equal(0, DateTimeExtensions.GetNumberOfWorkDays(day.AddDays(10), day));
     }
 
     [Fact]
@@ -165,6 +166,10 @@ public class CoreTests
         Assert.Null(listener.GetMessageBuffer());
         listener.PutBackMessageBuffer(buffer);
         Assert.Single(listener.GetMessageBuffer());
+        for (var i = 0; i <= 20; i++) source.TraceEvent(i < 20 ? TraceEventType.Information : TraceEventType.Error, 2, "fills");
+        Assert.Equal(22, new PortalEventTraceListener().GetMessageBuffer().Count);
+        source.TraceEvent(TraceEventType.Error, 2, "after drain");
+        Assert.Equal("after drain", listener.GetMessageBuffer().Single().m_Message);
     }
 
     [Fact]
@@ -205,8 +210,7 @@ public class CoreTests
         Assert.False(BooleanHelper.AtMostOneIsTrue(true, true));
         Assert.Equal(Color.Green, "Green".Parse<Color>());
         Assert.True(((int[])null).IsEmpty());
-        Assert.Equal("grüezi", new BinaryReader("grüezi".GetStream()).ReadString());
-        Assert.Equal("grüezi", await new MemoryStream(System.Text.Encoding.UTF8.GetBytes("grüezi")).ReadAllTextAsync());
+        Assert.Equal("grüezi", await "grüezi".GetStream().ReadAllTextAsync());
         var file = Path.GetTempFileName();
         File.WriteAllText(file, "text");
         Assert.Equal("text", await FileExtensions.ReadAllTextAsync(file));

@@ -155,6 +155,7 @@ public class StatusReportTests
         Assert.Equal("MSG-1", data.OriginalMessageId);
         Assert.Equal(new[] { "00000010011:Rejected:AC01, AM04", "00000010021:Warning:" },
             data.Rows.Select(r => r.Id + ":" + r.Status + ":" + r.StatusReason));
+        Assert.Equal("", Parse(Report(Ch02, "<GrpSts>RJCT</GrpSts><StsRsnInf><AddtlInf>see letter</AddtlInf></StsRsnInf>", "", "")).StatusReason);
     }
 
     [Fact]
@@ -166,6 +167,8 @@ public class StatusReportTests
         var row = data.Rows.Single();
         Assert.Equal("MSG-1-1", row.Id);
         Assert.Equal(PaymentStatusReportType.Rejected, row.Status);
+        batch = "<PmtInfSts>RJCT</PmtInfSts><StsRsnInf><AddtlInf>see letter</AddtlInf></StsRsnInf>";
+        Assert.Equal(PaymentStatusReportType.Rejected, Parse(Report("urn:iso:std:iso:20022:tech:xsd:pain.002.001.10", "", batch, "")).Rows.Single().Status);
     }
 
     [Fact]
@@ -203,10 +206,11 @@ public class StatusReportTests
     public void DeserializedDocumentIsReadByTheOlderEntryPoint()
     {
         var xml = Nortavex.Business.FinancialMessages.XmlUtils.PatchNamespace(
-            Report(Ch02, "<GrpSts>PART</GrpSts>", "<PmtInfSts>PART</PmtInfSts>", Transactions), "urn:iso:std:iso:20022:tech:xsd:pain.002.001.03");
+            Report(Ch02, "<GrpSts>PART</GrpSts><StsRsnInf><AddtlInf>see letter</AddtlInf></StsRsnInf>", "<PmtInfSts>PART</PmtInfSts>", Transactions), "urn:iso:std:iso:20022:tech:xsd:pain.002.001.03");
         var doc = (Nortavex.Business.Finance.Messages.Iso20022.Pain002.Document)new XmlSerializer(typeof(Nortavex.Business.Finance.Messages.Iso20022.Pain002.Document)).Deserialize(new StringReader(xml));
         var data = Pain002PaymentStatusReport.ParsePaymentStatusReport(doc);
         Assert.Equal(PaymentStatusReportType.Partial, data.Status);
+        Assert.Equal("", data.StatusReason);
         Assert.Equal(new[] { "00000010011:Rejected:AC01" }, data.Rows.Select(r => r.Id + ":" + r.Status + ":" + r.StatusReason));
     }
 }
@@ -275,5 +279,7 @@ public class PaymentUtilityTests
         var back = (Dated)serializer.Deserialize(new StringReader(writer.ToString()));
         Assert.Equal(new DateTime(2026, 12, 24, 8, 30, 0, DateTimeKind.Utc), ((DateTime)back.Created).ToUniversalTime());
         Assert.Equal(new DateTime(2026, 12, 24), ((DateTime)back.Day).Date);
+        var empty = (Dated)serializer.Deserialize(new StringReader("<Dated><Day /><Created /></Dated>"));
+        Assert.Equal(default(DateTime), (DateTime)empty.Created);
     }
 }

@@ -34,7 +34,11 @@ namespace Nortavex.Business.Finance.Messages
 
         public void ReadXml(XmlReader reader)
         {
-            string str = reader.IsEmptyElement ? null : reader.ReadElementString();
+            string str = reader.ReadElementString();
+            if (string.IsNullOrEmpty(str)) {
+                // An empty element leaves the default DateTime.
+                return;
+            }
 
             try {
                 m_value = XmlConvert.ToDateTime(str, XmlDateTimeSerializationMode.Local);
@@ -86,7 +90,7 @@ namespace Nortavex.Business.Finance.Messages
 
         public void ReadXml(XmlReader reader)
         {
-            string s = reader.IsEmptyElement ? null : reader.ReadElementString();
+            string s = reader.ReadElementString();
             if (string.IsNullOrEmpty(s)) {
                 // An empty element leaves the default DateTime.
                 return;

@@ -277,6 +277,7 @@ namespace Nortavex
         /// Marks a value that must be translated rather than printed, which separates
         /// SetTranslation from SetString.
         /// </summary>
+        [Serializable]
         private class TranslationParameter
         {
             public string Key { get; }

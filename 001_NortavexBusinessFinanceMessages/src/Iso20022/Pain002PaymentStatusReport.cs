@@ -71,7 +71,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
 
                 for (int i = 0; i < doc.CstmrPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf.Length; i++)
                 {
-                    reasonCodes.Add(doc.CstmrPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf[i].Rsn.Item);
+                    reasonCodes.Add(doc.CstmrPmtStsRpt.OrgnlGrpInfAndSts.StsRsnInf[i].Rsn?.Item ?? string.Empty);
                 }
 
                 retValue.StatusReason = PaymentGeneratorUtils.Truncate(reasonCodes[0], 250);
@@ -116,7 +116,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
                         List<string> reasonCodes = new List<string>(doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].StsRsnInf.Length);
                         for (int j = 0; j < doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].StsRsnInf.Length; j++)
                         {
-                            reasonCodes.Add(doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].StsRsnInf[j].Rsn.Item);
+                            reasonCodes.Add(doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].StsRsnInf[j].Rsn?.Item ?? string.Empty);
                         }
 
                         // Rows are created only for payments that carry a reason. A payment with a
@@ -164,7 +164,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
                                 List<string> reasonCodes = new List<string>(doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].TxInfAndSts[numTxInfSts].StsRsnInf.Length);
                                 for (int j = 0; j < doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].TxInfAndSts[numTxInfSts].StsRsnInf.Length; j++)
                                 {
-                                    reasonCodes.Add(doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].TxInfAndSts[numTxInfSts].StsRsnInf[j].Rsn.Item);
+                                    reasonCodes.Add(doc.CstmrPmtStsRpt.OrgnlPmtInfAndSts[i].TxInfAndSts[numTxInfSts].StsRsnInf[j].Rsn?.Item ?? string.Empty);
                                 }
 
                                 // This shares the dictionary with payment ids, so a transaction id

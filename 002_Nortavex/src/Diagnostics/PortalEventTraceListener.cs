@@ -8,8 +8,8 @@ namespace Nortavex.Diagnostics
 	public class PortalEventTraceListener : TraceListener
 	{
 		/// <summary>
-		/// The buffer is static, so every listener instance shares it, but each instance locks on
-		/// its own m_Locker.
+		/// The buffer is static, so every listener instance shares it, and its lock and full-buffer
+		/// state.
 		/// </summary>
 		private static List<LogStruct> m_MessagesToStore = new List<LogStruct>(MaxMessageCount);
 
@@ -50,8 +50,8 @@ namespace Nortavex.Diagnostics
 			}
 		}
 
-		object m_Locker = new object();
-		bool m_IsFullBuffer = false;
+		static object m_Locker = new object();
+		static bool m_IsFullBuffer = false;
 		private const int InfoMessagesLimit = 20;
 		private const int MaxMessageCount = 120;
 

@@ -114,7 +114,7 @@ namespace Nortavex.Diagnostics
 					switchesList = switchesList[0].ChildNodes;
 					foreach (XmlNode node in switchesList)
 					{
-						if (null != node.Attributes["name"] && null != node.Attributes["value"])
+						if (null != node.Attributes?["name"] && null != node.Attributes["value"])
 						{
 							// Add throws if two switches share a name.
 							switches.Add(node.Attributes["name"].Value, node.Attributes["value"].Value);
@@ -223,7 +223,7 @@ namespace Nortavex.Diagnostics
 				elements = elements[0].ChildNodes;
 				foreach (XmlNode node in elements)
 				{
-					XmlAttribute nameAtt = node.Attributes["name"];
+					XmlAttribute nameAtt = node.Attributes?["name"];
 					if (null != nameAtt && nameAtt.Value.Equals(switchName))
 					{
 						XmlAttribute valueAtt = node.Attributes["value"];
@@ -251,7 +251,7 @@ namespace Nortavex.Diagnostics
 				elements = elements[0].ChildNodes;
 				foreach (XmlNode node in elements)
 				{
-					XmlAttribute nameAtt = node.Attributes["name"];
+					XmlAttribute nameAtt = node.Attributes?["name"];
 					if (null != nameAtt && nameAtt.Value.Equals(switchName))
 					{
 						return true;
@@ -427,27 +427,40 @@ namespace Nortavex.Diagnostics
             }
 		}
 
+		// Decompression streams may return fewer bytes than asked for, so reading goes on until
+		// count bytes are read or the stream ends.
+		private static int ReadFully(Stream archive, byte[] buffer, int count)
+		{
+			int total = 0;
+			int len;
+			while (total < count && (len = archive.Read(buffer, total, count - total)) > 0)
+			{
+				total += len;
+			}
+			return total;
+		}
+
 		private static bool RetriveFileFromArchive(string destFolderName, Stream archive)
 		{
 			byte[] buffer = new byte[4096];
 			int bytesRead = 0;
 			int len;
-			// A short read of any header field is treated as the end of the archive.
-			if ((bytesRead = archive.Read(buffer, 0, 4)) < 4)
+			// A header field that the stream ends before is treated as the end of the archive.
+			if ((bytesRead = ReadFully(archive, buffer, 4)) < 4)
 			{
 				return false;
 			}
 
 			len = BitConverter.ToInt32(buffer, 0);
 			// The buffer holds 4096 bytes, so a name length larger than that throws here.
-			if ((bytesRead = archive.Read(buffer, 0, len)) < len)
+			if ((bytesRead = ReadFully(archive, buffer, len)) < len)
 			{
 				return false;
 			}
 
 			string fileName = Encoding.UTF8.GetString(buffer, 0, len);
 
-			if ((bytesRead = archive.Read(buffer, 0, 8)) < 8)
+			if ((bytesRead = ReadFully(archive, buffer, 8)) < 8)
 			{
 				return false;
 			}

@@ -149,8 +149,8 @@ namespace Nortavex.Diagnostics
         {
             if (m_EventLog != null)
             {
-                // Write and WriteLine bypass Filter and the length limit.
-                m_EventLog.WriteEntry(message);
+                // Write and WriteLine bypass Filter.
+                m_EventLog.WriteEntry(message.TruncateTo(LogMaxCharCount, true));
             }
         }
 

@@ -103,8 +103,8 @@ namespace Nortavex.Utils
             }
 
             // The remaining span runs Monday to Sunday, so its length divides by 7; each week adds
-            // five workdays.
-            var numberOfWeeks = ((int)(tmp2 - tmp1).TotalDays + 1) / 7;
+            // five workdays. A first date after the second leaves no weeks.
+            var numberOfWeeks = Math.Max(0, ((int)(tmp2 - tmp1).TotalDays + 1) / 7);
             days += numberOfWeeks * 5;
 
             return days;

@@ -20,9 +20,9 @@ namespace Nortavex.Utils
             // leaveOpen keeps the memory stream usable after the writer is disposed.
             using (BinaryWriter writer = new BinaryWriter(stream, Encoding.UTF8, true))
             {
-                // BinaryWriter writes a length prefix before the UTF-8 bytes, so the stream is not
-                // plain text.
-                writer.Write(value);
+                // The UTF-8 bytes are written as a byte array, with no length prefix, so the stream
+                // is plain text.
+                writer.Write(Encoding.UTF8.GetBytes(value));
             }
 
             stream.Seek(0, SeekOrigin.Begin);

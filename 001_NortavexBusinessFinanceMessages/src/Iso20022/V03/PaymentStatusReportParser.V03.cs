@@ -241,7 +241,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V03
         {
             // Multiple reasons are joined with commas, e.g. "AC01, AM04", and cut to 250
             // characters.
-            var joined = string.Join(", ", statusReasons.Select(x => x.Rsn.Item));
+            var joined = string.Join(", ", statusReasons.Select(x => x.Rsn?.Item));
             return joined.TruncateTo(250, true);
         }
     }

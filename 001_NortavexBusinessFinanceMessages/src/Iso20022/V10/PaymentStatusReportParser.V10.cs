@@ -222,7 +222,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V10
         private string GetStatusReason(StatusReasonInformation12[] statusReasons)
         {
             // Reasons are comma-joined and truncated to 250 characters.
-            var joined = string.Join(", ", statusReasons.Select(x => x.Rsn.Item));
+            var joined = string.Join(", ", statusReasons.Select(x => x.Rsn?.Item));
             return joined.TruncateTo(250, true);
         }
     }
