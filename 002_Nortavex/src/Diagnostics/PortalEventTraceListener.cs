@@ -8,8 +8,8 @@ namespace Nortavex.Diagnostics
 	public class PortalEventTraceListener : TraceListener
 	{
 		/// <summary>
-		/// The buffer is static, so every listener instance shares it, and its lock and full-buffer
-		/// state.
+		/// The buffer, its lock and its full-buffer state are static, so every listener instance
+		/// shares them.
 		/// </summary>
 		private static List<LogStruct> m_MessagesToStore = new List<LogStruct>(MaxMessageCount);
 
