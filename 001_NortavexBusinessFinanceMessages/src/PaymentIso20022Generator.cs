@@ -40,10 +40,10 @@ namespace Nortavex.Business.Finance.Messages
 		/// Totals come from the instruction document, not from the generated XML, so they match
 		/// what the caller supplied.
 		/// </summary>
-		public PaymentGeneratorResult(string xml, decimal TotalAmount, int numberOfPayments)
+		public PaymentGeneratorResult(string xml, decimal totalAmount, int numberOfPayments)
         {
 		    Xml = xml;
-            this.TotalAmount = TotalAmount;
+            TotalAmount = totalAmount;
             NumberOfPayments = numberOfPayments;
         }
 	}
@@ -77,9 +77,8 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
         public PaymentGeneratorResult GenerateXml(PaymentInstructionDocument data) {
             Nortavex.Common.Payments.CustomerCreditTransferInitiation.IPaymentGenerator paymentGenerator = GetPaymentGenerator();
             PaymentInfo paymentInfo = GetPaymentInfo(data);
-            // The returned string is the XML content itself, despite the variable name.
-            var fileName = paymentGenerator.GenerateXmlData(paymentInfo);
-            return new PaymentGeneratorResult(fileName, data.TotalSum, data.NumberOfPayments);
+            var xml = paymentGenerator.GenerateXmlData(paymentInfo);
+            return new PaymentGeneratorResult(xml, data.TotalSum, data.NumberOfPayments);
         }
 
         private static TraceSource ts = new TraceSource("Business.Financials.Payments.ISO20022");

@@ -45,9 +45,9 @@ namespace Nortavex
             // Strict comparisons make ranges that only touch give zero.
             if (r > Start && l < End)
             {
-                var eb = r > End ? End : r;
-                var sb = l < Start ? Start : l;
-                return eb - sb;
+                var end = r > End ? End : r;
+                var start = l < Start ? Start : l;
+                return end - start;
             }
 
             return TimeSpan.Zero;

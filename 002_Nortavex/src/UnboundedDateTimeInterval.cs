@@ -75,8 +75,8 @@ namespace Nortavex
         public DateTimeInterval GetIntersection(DateTimeInterval interval)
         {
             // Null bounds become MinValue and MaxValue so the bounded intersection can be reused.
-            DateTimeInterval interval1 = new DateTimeInterval(this.Start ?? DateTime.MinValue, this.End ?? DateTime.MaxValue);
-            return interval1.GetIntersection(interval);
+            DateTimeInterval boundedInterval = new DateTimeInterval(this.Start ?? DateTime.MinValue, this.End ?? DateTime.MaxValue);
+            return boundedInterval.GetIntersection(interval);
         }
 
         /// <summary>
@@ -85,14 +85,14 @@ namespace Nortavex
         /// <returns>The intersection between both intervals, null if they don't intersect.</returns>
         public UnboundedDateTimeInterval GetIntersection(UnboundedDateTimeInterval interval)
         {
-            DateTimeInterval intervalAux = GetIntersection(new DateTimeInterval(interval.Start ?? DateTime.MinValue, interval.End ?? DateTime.MaxValue));
+            DateTimeInterval intersection = GetIntersection(new DateTimeInterval(interval.Start ?? DateTime.MinValue, interval.End ?? DateTime.MaxValue));
             // Disjoint intervals give Empty; an intersection that really is MinValue to MinValue
             // is also reported as null.
-            if (intervalAux.IsEmpty)
+            if (intersection.IsEmpty)
                 return null;
             // MinValue and MaxValue are turned back into null, so a bounded date at either extreme
             // becomes unbounded.
-            return new UnboundedDateTimeInterval(intervalAux.Start != DateTime.MinValue ? intervalAux.Start : (DateTime?)null, intervalAux.End != DateTime.MaxValue ? intervalAux.End : (DateTime?)null);
+            return new UnboundedDateTimeInterval(intersection.Start != DateTime.MinValue ? intersection.Start : (DateTime?)null, intersection.End != DateTime.MaxValue ? intersection.End : (DateTime?)null);
         }
 
         /// <summary>

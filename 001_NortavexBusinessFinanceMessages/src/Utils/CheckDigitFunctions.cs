@@ -51,7 +51,7 @@ namespace Nortavex.Business.Finance.Messages.Utils
                     return "";
                 }
 
-                int Sum = 0, Mod9;
+                int sum = 0, mod11;
                 for (int i = 0; i <= t.Length - 1; i++)
                 {
                     var numeric = (int)Char.GetNumericValue(t[i]);
@@ -64,21 +64,21 @@ namespace Nortavex.Business.Finance.Messages.Utils
                         case 15:
                         case 21:
                         case 27:
-                            Sum += numeric * 7;
+                            sum += numeric * 7;
                             break;
                         case 4:
                         case 10:
                         case 16:
                         case 22:
                         case 28:
-                            Sum += numeric * 6;
+                            sum += numeric * 6;
                             break;
                         case 5:
                         case 11:
                         case 17:
                         case 23:
                         case 29:
-                            Sum += numeric * 5;
+                            sum += numeric * 5;
                             break;
                         case 0:
                         case 6:
@@ -86,7 +86,7 @@ namespace Nortavex.Business.Finance.Messages.Utils
                         case 18:
                         case 24:
                         case 30:
-                            Sum += numeric * 4;
+                            sum += numeric * 4;
                             break;
                         case 1:
                         case 7:
@@ -94,7 +94,7 @@ namespace Nortavex.Business.Finance.Messages.Utils
                         case 19:
                         case 25:
                         case 31:
-                            Sum += numeric * 3;
+                            sum += numeric * 3;
                             break;
                         case 2:
                         case 8:
@@ -102,21 +102,21 @@ namespace Nortavex.Business.Finance.Messages.Utils
                         case 20:
                         case 26:
                         case 32:
-                            Sum += numeric * 2;
+                            sum += numeric * 2;
                             break;
                     }
                 }
 
                 // A remainder of 0 gives "00"; otherwise 11 minus the remainder, padded to two
                 // digits, so a remainder of 1 gives "10".
-                Mod9 = Sum % 11;
-                if (Mod9 == 0)
+                mod11 = sum % 11;
+                if (mod11 == 0)
                 {
                     return "00";
                 }
                 else
                 {
-                    return (11 - Mod9).ToString("00");
+                    return (11 - mod11).ToString("00");
                 }
             }
             catch (Exception)

@@ -15,11 +15,11 @@ namespace Nortavex.Business.Finance.Messages.Utils
         public static string[] GetIbanCountryCodes(string iban) {
             // The IBAN must be non-null and at least two characters long, otherwise Substring
             // throws. Matching is case-sensitive, so a lower-case prefix returns null.
-            string countryCode1 = iban.Substring(0, 2);
+            string countryCode = iban.Substring(0, 2);
 
             // Some IBAN prefixes cover several territories, so all the accepted country codes are
             // returned.
-            switch (countryCode1) {
+            switch (countryCode) {
                 case "AT":
                     return new[] { "AT" };
 

@@ -84,8 +84,8 @@ namespace Nortavex.Business.Finance.Messages.Utils {
                 IsrReferenceNumber = FormatESRReferenceNumber(IsrReferenceNumber);
                 // The 11 characters just before the trailing check digit are the padded
                 // sales-document part written by GetIsrCode.
-                string shortSecretString = IsrReferenceNumber.Substring(IsrReferenceNumber.Length - 12, 11);
-                return IdConversionUtils.SwiftStringToPrimeId(shortSecretString, out id);
+                string swiftIdString = IsrReferenceNumber.Substring(IsrReferenceNumber.Length - 12, 11);
+                return IdConversionUtils.SwiftStringToPrimeId(swiftIdString, out id);
             }
             else
             {
@@ -255,8 +255,8 @@ namespace Nortavex.Business.Finance.Messages.Utils {
 			{
 				// The account starts two characters after '+', skipping "+ ", and stops before the
 				// trailing '>'.
-				int postion = Convert.ToInt16(CodeLine.IndexOf("+") + 2);
-				string acctNumber = CodeLine.Substring(postion, CodeLine.Length - postion - 1);
+				int position = Convert.ToInt16(CodeLine.IndexOf("+") + 2);
+				string acctNumber = CodeLine.Substring(position, CodeLine.Length - position - 1);
 
 				// Five-character participant numbers are returned without dashes.
 				if (acctNumber.Length == 5)
@@ -288,8 +288,8 @@ namespace Nortavex.Business.Finance.Messages.Utils {
 		{
 			try
 			{
-				int postion = Convert.ToInt16(CodeLine.IndexOf("+") + 2);
-				string acctNumber = CodeLine.Substring(postion, CodeLine.Length - postion - 1);
+				int position = Convert.ToInt16(CodeLine.IndexOf("+") + 2);
+				string acctNumber = CodeLine.Substring(position, CodeLine.Length - position - 1);
 				return acctNumber.Trim();
 			}
 			catch (System.Exception)

@@ -209,7 +209,7 @@ namespace Nortavex.Diagnostics
 		{
 			using (GZipStream decomp = new GZipStream(zipStream, CompressionMode.Decompress))
 			{
-				while (RetriveFileFromArchive(destFolderName, decomp))
+				while (RetrieveFileFromArchive(destFolderName, decomp))
 				{ };
 			}
 		}
@@ -366,7 +366,7 @@ namespace Nortavex.Diagnostics
 		{
 			// Entry layout: a 4-byte name length, the UTF-8 name, an 8-byte file length, then the
 			// file bytes. All integers are written in machine byte order, and
-			// RetriveFileFromArchive reads them back in the same order.
+			// RetrieveFileFromArchive reads them back in the same order.
 			byte[] bytearray = System.Text.Encoding.UTF8.GetBytes(fi.Name);
 			archive.Write(BitConverter.GetBytes(bytearray.Length), 0, 4);
 			archive.Write(bytearray, 0, bytearray.Length);
@@ -440,7 +440,7 @@ namespace Nortavex.Diagnostics
 			return total;
 		}
 
-		private static bool RetriveFileFromArchive(string destFolderName, Stream archive)
+		private static bool RetrieveFileFromArchive(string destFolderName, Stream archive)
 		{
 			byte[] buffer = new byte[4096];
 			int bytesRead = 0;

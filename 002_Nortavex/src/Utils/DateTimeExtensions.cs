@@ -81,30 +81,30 @@ namespace Nortavex.Utils
         {
             int days = 0;
 
-            var tmp1 = dateTime1.Date;
-            var tmp2 = dateTime2.Date;
+            var start = dateTime1.Date;
+            var end = dateTime2.Date;
 
             // Walks the start forward to a Monday, counting weekdays on the way.
-            while (tmp1.DayOfWeek != DayOfWeek.Monday && tmp1 <= tmp2)
+            while (start.DayOfWeek != DayOfWeek.Monday && start <= end)
             {
-                if (!tmp1.IsWeekEnd())
+                if (!start.IsWeekEnd())
                     days++;
 
-                tmp1 = tmp1.AddDays(1);
+                start = start.AddDays(1);
             }
 
             // Walks the end back to a Sunday so the rest is whole weeks.
-            while (tmp2.DayOfWeek != DayOfWeek.Sunday && tmp2 >= tmp1)
+            while (end.DayOfWeek != DayOfWeek.Sunday && end >= start)
             {
-                if (!tmp2.IsWeekEnd())
+                if (!end.IsWeekEnd())
                     days++;
 
-                tmp2 = tmp2.AddDays(-1);
+                end = end.AddDays(-1);
             }
 
             // The remaining span runs Monday to Sunday, so its length divides by 7; each week adds
             // five workdays. A first date after the second leaves no weeks.
-            var numberOfWeeks = Math.Max(0, ((int)(tmp2 - tmp1).TotalDays + 1) / 7);
+            var numberOfWeeks = Math.Max(0, ((int)(end - start).TotalDays + 1) / 7);
             days += numberOfWeeks * 5;
 
             return days;
