@@ -46,7 +46,7 @@ namespace Nortavex
         /// <param name="upperBound">Total number of iterations.</param>
         /// <param name="message">Progress text.</param>
         public ProgressEventArgs(int current, int upperBound, string message)
-            : this(upperBound > 0 ? (double)current / (double)upperBound : 0, message)
+            : this(upperBound > 0 ? (double)current / upperBound : 0, message)
         {
             this.m_Current = current;
             this.m_UpperBound = upperBound;
@@ -59,7 +59,7 @@ namespace Nortavex
         /// <param name="upperBound">Total number of iterations.</param>
         /// <param name="message">Progress text.</param>
         public ProgressEventArgs(int current, int upperBound, LocalizableMessage message)
-            : this(upperBound > 0 ? (double)current / (double)upperBound : 0, message)
+            : this(upperBound > 0 ? (double)current / upperBound : 0, message)
         {
             this.m_Current = current;
             this.m_UpperBound = upperBound;

@@ -177,7 +177,6 @@ namespace Nortavex.Business.Finance.Messages.Utils
                 // the chunked fallback below runs.
                 try
                 {
-                    decimal dRest = Convert.ToDecimal(sText);
                     if (Mod97(Convert.ToDecimal(sText)) != 1)
                     {
                         return "ErrorCheckDigitIBAN";

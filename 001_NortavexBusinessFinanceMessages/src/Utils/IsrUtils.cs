@@ -141,8 +141,9 @@ namespace Nortavex.Business.Finance.Messages.Utils {
 		
 			// The middle part needs at least two significant digits, or the masked "******" is
 			// returned. For example, "010001234" becomes "01-123-4".
-			string compactCode = isrCode;if (compactCode.Length > 3 && compactCode.Substring(2, compactCode.Length - 3).TrimStart("0".ToCharArray()).Length > 1) 	{
-				isrMemberCodeFormatted = compactCode.Substring(0, 2) + "-" + compactCode.Substring(2, compactCode.Length - 3).TrimStart("0".ToCharArray()) + "-" + compactCode.Substring((compactCode.Length - 1), 1);
+			if (isrCode.Length > 3 && isrCode.Substring(2, isrCode.Length - 3).TrimStart("0".ToCharArray()).Length > 1)
+			{
+				isrMemberCodeFormatted = isrCode.Substring(0, 2) + "-" + isrCode.Substring(2, isrCode.Length - 3).TrimStart("0".ToCharArray()) + "-" + isrCode.Substring((isrCode.Length - 1), 1);
 			}
 
 			return isrMemberCodeFormatted;
@@ -164,12 +165,12 @@ namespace Nortavex.Business.Finance.Messages.Utils {
 				// shorter ones to 15.
 				if (tmpStr.Length > 15)
 				{
-					tmpStr = tmpStr.PadLeft(27, System.Convert.ToChar("0"));
+					tmpStr = tmpStr.PadLeft(27, '0');
 					return tmpStr.Substring(tmpStr.Length - 27, 27);
 				}
 				else
 				{
-					return tmpStr.PadLeft(15, System.Convert.ToChar("0"));
+					return tmpStr.PadLeft(15, '0');
 				}
 			}
 			catch (System.Exception)

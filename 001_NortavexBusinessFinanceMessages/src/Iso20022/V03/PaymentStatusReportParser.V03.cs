@@ -17,8 +17,6 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V03
     {
         private const string NotProvidedPlaceholder = "NOTPROVIDED";
 
-        private static readonly TraceSource ts = new TraceSource("Business.Financials.Payments.ISO20022");
-
         protected override string XmlNamespace { get { return "urn:iso:std:iso:20022:tech:xsd:pain.002.001.03"; } }
 
         protected override PaymentStatusReportData ParsePaymentStatusReport(Document doc)
@@ -144,8 +142,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V03
                         break;
 
                     default:
-                        var message = "Such transaction status code is not supported";
-                        throw new NotImplementedException(message);
+                        throw new NotImplementedException("Such transaction status code is not supported");
                 }
             }
 
@@ -230,10 +227,9 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V03
                     return PaymentStatusReportType.Rejected;
                 // Any unmapped group code throws, so one unexpected value fails the whole parse.
                 default:
-                    var message = "Such status code is not supported";
                     ts.TraceEvent(TraceEventType.Information, 0, "ParsePaymentStatusReport failed because of unsupported groupStatusCode: {0}",
                         grpSts.ToString());
-                    throw new NotImplementedException(message);
+                    throw new NotImplementedException("Such status code is not supported");
             }
         }
 

@@ -16,8 +16,6 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V10
     {
         private const string NotProvidedPlaceholder = "NOTPROVIDED";
 
-        private static readonly TraceSource ts = new TraceSource("Business.Financials.Payments.ISO20022");
-
         protected override string XmlNamespace
         {
             get { return "urn:iso:std:iso:20022:tech:xsd:pain.002.001.10"; }
@@ -212,10 +210,9 @@ namespace Nortavex.Business.Finance.Messages.Iso20022.V10
                 case "RJCT":
                     return PaymentStatusReportType.Rejected;
                 default:
-                    const string message = "Such status code is not supported";
                     ts.TraceEvent(TraceEventType.Information, 0, "ParsePaymentStatusReport failed because of unsupported groupStatusCode: {0}",
-                        grpSts.ToString());
-                    throw new NotImplementedException(message);
+                        grpSts);
+                    throw new NotImplementedException("Such status code is not supported");
             }
         }
 
