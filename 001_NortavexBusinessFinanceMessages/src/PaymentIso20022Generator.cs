@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using Nortavex.Common.Payments.CustomerCreditTransferInitiation;
 using Nortavex.Business.Finance.Messages.Utils;
 using Nortavex.Common.Payments.CustomerCreditTransferInitiation.Validation;
+using Nortavex.Diagnostics;
 
 namespace Nortavex.Business.Finance.Messages
 {
@@ -81,7 +82,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
             return new PaymentGeneratorResult(xml, data.TotalSum, data.NumberOfPayments);
         }
 
-        private static TraceSource ts = new TraceSource("Business.Financials.Payments.ISO20022");
+        private static TraceSource ts = new TraceSource(TraceSources.PaymentsIso20022);
 
         /// <summary>
         /// Line order is kept, so the payment items follow the order in which CreateLine was

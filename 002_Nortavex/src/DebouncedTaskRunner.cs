@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
+using Nortavex.Diagnostics;
 using Nortavex.Diagnostics.Extensions;
 
 namespace Nortavex
@@ -13,7 +14,7 @@ namespace Nortavex
         /// <summary>
         /// All runners share one trace source for logging failures.
         /// </summary>
-        static readonly TraceSource ts = new TraceSource("LegacyTraceSource");
+        static readonly TraceSource ts = new TraceSource(TraceSources.LegacyTraceSource);
 
         readonly int waitIntervalMilliseconds;
         readonly int waitLimitMilliseconds;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using Nortavex.Diagnostics;
 using Nortavex.Business.Finance.Messages.Utils;
 using Nortavex.Business.Finance.Messages.Iso20022.Pain002;
 using Nortavex.Business.Finance.Messages;
@@ -14,7 +15,7 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
     /// </summary>
     public static class Pain002PaymentStatusReport
     {
-        private static TraceSource ts = new TraceSource("Business.Financials.Payments.ISO20022");
+        private static TraceSource ts = new TraceSource(TraceSources.PaymentsIso20022);
 
         /// <summary>
         /// doc and its CstmrPmtStsRpt.OrgnlGrpInfAndSts must be present, because they are

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using Nortavex.Business.FinancialMessages;
+using Nortavex.Diagnostics;
 
 namespace Nortavex.Business.Finance.Messages.Iso20022
 {
@@ -71,6 +72,6 @@ namespace Nortavex.Business.Finance.Messages.Iso20022
             return true;
         }
 
-        protected static TraceSource ts = new TraceSource("Business.Financials.Payments.ISO20022");
+        protected static TraceSource ts = new TraceSource(TraceSources.PaymentsIso20022);
     }
 }
