@@ -27,7 +27,7 @@ namespace Nortavex
 
         /// <summary>
         /// Constructs a new instance of LocalizableException with the specified message format.
-        /// The values s are supposed to be added afterwards by specifying the key.
+        /// The values are supposed to be added afterwards by specifying the key.
         /// </summary>
         /// <param name="key">Translation key or format.</param>
         public LocalizableException(string key)
@@ -37,7 +37,7 @@ namespace Nortavex
 
         /// <summary>
         /// Constructs a new instance of LocalizableException with the specified message format.
-        /// The values s are supposed to be added afterwards by specifying the key.
+        /// The values are supposed to be added afterwards by specifying the key.
         /// </summary>
         /// <param name="key">Resource key.</param>
         /// <param name="format">Default format.</param>
@@ -48,7 +48,7 @@ namespace Nortavex
 
         /// <summary>
         /// Constructs a new instance of LocalizableException with the specified message format.
-        /// The values s are supposed to be added afterwards by specifying the key.
+        /// The values are supposed to be added afterwards by specifying the key.
         /// </summary>
         /// <param name="message">Translation message.</param>
         public LocalizableException(LocalizableMessage message)
